@@ -3,6 +3,13 @@
 	A bunch of defineitions for delegates of type void that have various numbers of parameter.
 	These can be used to define references to methods or functions that take a specific number of arguments.
 */
+public delegate void Callback();
+
+public delegate void Callback< Type1 >( ref Type1 Arguemnt1 );
+
+public delegate void Callback< Type1, Type2 >( ref Type1 Arguemnt1, 
+                                                            ref Type2 Argument2 );
+
 public delegate void Callback< Type1, Type2, Type3 >( ref Type1 Arguemnt1, 
                                                             ref Type2 Argument2, 
                                                             ref Type3 Argument3 );

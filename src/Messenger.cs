@@ -3,6 +3,125 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
+/// Listeners are stored in MessengerInternal per GameObject under the hash code of the event name.
+/// Broadcast reaches the object's own listener, then each child in turn.
+/// </summary>
+public static class Messenger
+{
+    /// <summary>
+    /// GameObject & instance ID required for context sensitive messaging.
+    /// </summary>
+    public static void AddListener(GameObject GameObject, string EventName, Callback Handler)
+    {
+        MessengerInternal.OnListenerAdding(new KeyValuePair<GameObject, int>(GameObject, EventName.GetHashCode()), Handler);
+    }
+
+    public static void RemoveListener(GameObject GameObject, string EventName, Callback Handler)
+    {
+        MessengerInternal.OnListenerRemoving(new KeyValuePair<GameObject, int>(GameObject, EventName.GetHashCode()), Handler);
+    }
+
+    public static bool Broadcast(GameObject GameObject, string EventName)
+    {
+        bool eventSuccessful = false;
+
+        Delegate del;
+        KeyValuePair<GameObject, int> gameObjectKeyObject = new KeyValuePair<GameObject, int>(GameObject, EventName.GetHashCode());
+        if (MessengerInternal.s_EventRegistry.TryGetValue(gameObjectKeyObject, out del))
+        {
+            Callback Callback = del as Callback;
+            if (Callback != null)
+            {
+                Callback();
+                eventSuccessful = true;
+            }
+            else
+            {
+                throw new Exception(string.Format("Broadcasting message {0} but listeners have a different signature than the broadcaster.", gameObjectKeyObject.Value));
+            }
+        }
+
+        foreach (Transform child in GameObject.transform)
+        {
+            Broadcast(child.gameObject, EventName);
+        }
+
+        return eventSuccessful;
+    }
+
+    /// <summary>
+    /// Broadcasts to all game objects that registers to event.
+    /// </summary>
+    public static bool BroadcastToAllListeners(string EventName)
+    {
+        bool eventSuccessful = false;
+        System.Collections.ArrayList outValue = null;
+        MessengerInternal.OnBroadcastToAll(EventName, ref outValue);
+
+        if (outValue != null)
+        {
+            foreach (Callback Callback in outValue)
+            {
+                Callback();
+            }
+
+            eventSuccessful = true;
+        }
+
+        return eventSuccessful;
+    }
+}
+
+/// <summary>
+/// The registry every Messenger variant shares: one delegate per GameObject and event name hash.
+/// </summary>
+public static class MessengerInternal
+{
+    public static Dictionary<KeyValuePair<GameObject, int>, Delegate> s_EventRegistry = new Dictionary<KeyValuePair<GameObject, int>, Delegate>();
+
+    public static void OnListenerAdding(KeyValuePair<GameObject, int> Key, Delegate Handler)
+    {
+        Delegate del;
+        s_EventRegistry.TryGetValue(Key, out del);
+        s_EventRegistry[Key] = Delegate.Combine(del, Handler);
+    }
+
+    public static void OnListenerRemoving(KeyValuePair<GameObject, int> Key, Delegate Handler)
+    {
+        Delegate del;
+        if (s_EventRegistry.TryGetValue(Key, out del))
+        {
+            del = Delegate.Remove(del, Handler);
+            if (del == null)
+            {
+                s_EventRegistry.Remove(Key);
+            }
+            else
+            {
+                s_EventRegistry[Key] = del;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Fills a new list with the delegates registered under this name on any object, so a listener
+    /// may add or remove listeners while the broadcast runs.
+    /// </summary>
+    public static void OnBroadcastToAll(string EventName, ref System.Collections.ArrayList outValue)
+    {
+        int eventHash = EventName.GetHashCode();
+        outValue = new System.Collections.ArrayList();
+        foreach (KeyValuePair<KeyValuePair<GameObject, int>, Delegate> entry in s_EventRegistry)
+        {
+            if (entry.Key.Value == eventHash)
+            {
+                outValue.Add(entry.Value);
+            }
+        }
+    }
+}
+
+/// <summary>
 /// One-argument variant. Listeners are stored per GameObject under the hash code of the event name.
 /// A handler only hears broadcasts aimed at its own object or passed down from a parent, unless
 /// BroadcastToAllListeners is used.

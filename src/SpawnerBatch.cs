@@ -53,7 +53,8 @@ public class SpawnerBatch : Spawner
     public override void DoSpawn()
     {
         m_NumSpawnCalls++;
-        SpawnBatch();
+        if (m_IsActive)
+            SpawnBatch();
     }
 
     protected virtual void SpawnBatch()
