@@ -41,12 +41,17 @@ public abstract class SceneTest
         return Make<GameManager>();
     }
 
-    protected static T Spawner<T>(int cap) where T : Spawner
+    protected static T Spawner<T>(int cap, int nodes = 0) where T : Spawner
     {
         var prefab = new GameObject("Rock", typeof(BoxCollider), typeof(Spawnable), typeof(Probe));
         prefab.SetActive(false);
         prefab.GetComponent<Spawnable>().colliderForValidSpawnPlacement = prefab.GetComponent<Collider>();
-        var spawner = Make<T>();
+        var go = new GameObject("Spawner");
+        for (int i = 0; i < nodes; i++)
+        {
+            Make<SpawnNode>(go).transform.position = new Vector3(i, 0f, 0f);
+        }
+        var spawner = go.AddComponent<T>();
         spawner.m_SpawnablePrefabs = new[] { prefab.GetComponent<Spawnable>() };
         spawner.m_MaxNumberAlive = cap;
         spawner.assignToParentTransform = new GameObject("Spawns").transform;
