@@ -132,12 +132,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random s_Generator = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            s_Generator = new System.Random(seed);
-        }
+        private static readonly System.Random s_Generator = new System.Random();
 
         // Both bounds included.
         public static float Range(float min, float max)
