@@ -9,10 +9,7 @@ public class BasicEffect : MonoBehaviour
 
     public static void PlayEffect(GameObject target, BasicEffect effect)
     {
-        if (null != effect)
-        {
-            PlayEffect(target, effect, effect.m_PlayAtPosition);
-        }
+        PlayEffect(target, effect, null != effect && effect.m_PlayAtPosition);
     }
 
     /// <summary>
