@@ -94,9 +94,7 @@ public class SpawnTests : SceneTest
         var spawner = Spawner<SpawnerBatch>(2);
         spawner.m_BatchSize = 2;
         spawner.m_NumBatchesToSpawn = -1;
-        spawner.m_Timer = spawner.gameObject.AddComponent<SpawnerTimer>();
-        spawner.m_Timer.mySpawner = spawner;
-        spawner.m_Timer.m_SpawnTimeInterval = 0.5f;
+        spawner.m_Timer = Timer(spawner, 0.5f);
         spawner.m_Timer.m_pauseTimerWhileSpawnsAreAlive = true;
         Messenger.Broadcast(spawner.gameObject, MsgKeys.StartGame);
         Assert.Empty(Alive(spawner));
@@ -153,10 +151,7 @@ public class SpawnTests : SceneTest
     public void SpawnerTimer_WaitsTheInitialDelay_ThenSpawnsEachInterval()
     {
         var spawner = Spawner<Spawner>(10);
-        var timer = spawner.gameObject.AddComponent<SpawnerTimer>();
-        timer.mySpawner = spawner;
-        timer.m_InitialDelay = 1f;
-        timer.m_SpawnTimeInterval = 0.5f;
+        Timer(spawner, 0.5f).m_InitialDelay = 1f;
 
         Step(3);
         Assert.Empty(Alive(spawner));
@@ -170,9 +165,7 @@ public class SpawnTests : SceneTest
     public void SpawnerTimer_PausedAfterASpawn_UntilResumed()
     {
         var spawner = Spawner<Spawner>(10);
-        var timer = spawner.gameObject.AddComponent<SpawnerTimer>();
-        timer.mySpawner = spawner;
-        timer.m_SpawnTimeInterval = 0.5f;
+        var timer = Timer(spawner, 0.5f);
         timer.m_pauseTimerWhileSpawnsAreAlive = true;
 
         Step(4);
@@ -213,5 +206,13 @@ public class SpawnTests : SceneTest
         Messenger.Broadcast(spawned.gameObject, MsgKeys.EndGame);
         Assert.Empty(Alive(spawner));
         Assert.Equal(1, Effects(spawned));
+    }
+
+    private static SpawnerTimer Timer(Spawner spawner, float interval)
+    {
+        var timer = spawner.gameObject.AddComponent<SpawnerTimer>();
+        timer.mySpawner = spawner;
+        timer.m_SpawnTimeInterval = interval;
+        return timer;
     }
 }
