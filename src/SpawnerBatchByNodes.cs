@@ -39,13 +39,12 @@ public class SpawnerBatchByNodes : SpawnerBatch
 
     protected override void OnStartGame()
     {
-        // Without a timer, the base already spawns a batch here, before the nodes are reset.
-        base.OnStartGame();
-
         foreach (var node in spawnNodes)
         {
             node.Reset();
         }
+
+        base.OnStartGame();
     }
 
     public void DoCull()

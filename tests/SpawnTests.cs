@@ -113,14 +113,12 @@ public class SpawnTests : SceneTest
     {
         var spawner = Spawner<SpawnerBatchByNodes>(10, 3);
         spawner.chanceToSkipNode = 0f;
-        spawner.spawnOnGameStart = false;
         spawner.applyScaleVariance = true;
         spawner.minScaleFactor = spawner.maxScaleFactor = new Vector3(3f, 3f, 3f);
         spawner.dynamicColorPresets = Make<ColorPresets>();
         spawner.dynamicColorPresets.colors = new[] { new Color(1f, 0f, 0f) };
 
         Messenger.Broadcast(spawner.gameObject, MsgKeys.StartGame);
-        Messenger.Broadcast(spawner.gameObject, MsgKeys.DoSpawn);
         Assert.Equal(new[] { 0f, 1f, 2f }, Alive(spawner).Select(s => s.transform.position.x).OrderBy(x => x));
 
         Messenger.Broadcast(spawner.gameObject, MsgKeys.DoCull);
