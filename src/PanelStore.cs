@@ -189,7 +189,7 @@ public class PanelStore : MonoBehaviour
     {
         if ( null != gameObjectCharacterPreview )
         {
-            SkinnedMeshRenderer mesh = GetComponentInChildren<SkinnedMeshRenderer>();
+            SkinnedMeshRenderer mesh = gameObjectCharacterPreview.transform.GetComponentInChildren<SkinnedMeshRenderer>();
             mesh.sortingLayerID = sortingLayerUIUniqueID;
             mesh.sortingOrder = sortingLayerOrder;
         }

@@ -190,8 +190,8 @@ public class Spawner : MonoBehaviour
                 positionNotSet = GeometryUtility.TestPlanesAABB(camPlanes, camCheckBounds);
             }
 
-            // At most 33 candidates can be accepted. Once iterationCount passes 32, the loop ends
-            // and false is returned.
+            // After 34 candidates the loop ends, and false is returned when the last one was
+            // rejected too.
             if (iterationCount > 32)
             {
                 // edge case from issue 245
@@ -204,7 +204,7 @@ public class Spawner : MonoBehaviour
             iterationCount++;
         }
 
-        if (iterationCount > 32)
+        if (positionNotSet)
         {
             // failed to find a valid position
             return false;
@@ -255,7 +255,7 @@ public class Spawner : MonoBehaviour
             return null;
         }
 
-        if (null != m_SpawnablePrefabs)
+        if (null != m_SpawnablePrefabs && m_SpawnablePrefabs.Length > 0)
         {
             var whichSpawnable = 0;
             // Integer Random.Range excludes the upper bound, so every prefab index is equally

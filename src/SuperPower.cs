@@ -57,13 +57,15 @@ public class SuperPower : MonoBehaviour
             colorStartFade = mySpriteRenderer.color;
             colorEndFade = activate ? colorActivated : colorDeactivated;
 
-            // A fade time of zero or less, or an immediate request, sets the end colour at once.
+            // A fade time of zero or less, or an immediate request, sets the end colour at once
+            // and ends any running fade.
             if ( ( timeToLerpColors > 0f ) && ( false == immediate ) )
             {
                 lerpColorTimer = new Timer( timeToLerpColors );
             }
             else
             {
+                lerpColorTimer = null;
                 mySpriteRenderer.color = colorEndFade;
             }
         }

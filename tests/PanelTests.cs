@@ -43,6 +43,7 @@ public class PanelTests : SceneTest
     public void PanelStore_PreviewsTheSelectedCharacter_WithItsPriceOrPlay()
     {
         var (store, gui) = Store();
+        store.gameObject.AddComponent<SkinnedMeshRenderer>();
         gui.OpenPanel(store.gameObject);
         Assert.Equal(1, store.transformJumperPreview.childCount);
         Assert.Equal("Character 1", store.textTitle.text);
@@ -51,7 +52,7 @@ public class PanelTests : SceneTest
         Assert.False(store.buttonPlay.gameObject.activeSelf);
         Assert.Equal("100", store.textButtonCostValue.text);
         Step();
-        Assert.Equal(store.sortingLayerUIUniqueID, store.GetComponentInChildren<SkinnedMeshRenderer>().sortingLayerID);
+        Assert.Equal(store.sortingLayerUIUniqueID, store.transformJumperPreview.GetComponentInChildren<SkinnedMeshRenderer>().sortingLayerID);
 
         DataManager.instance.characterCosts[1] = -1;
         int index = 1;
