@@ -67,10 +67,10 @@ public class Spawner : MonoBehaviour
         m_NumSpawnablesSpawned++;
         m_NumSpawnablesAlive++;
 
-        var thisTransform = NewObject.GetComponent<Spawnable>();
-        thisTransform.OnSpawnedFromSpawner(gameObject);
+        var spawnable = NewObject.GetComponent<Spawnable>();
+        spawnable.OnSpawnedFromSpawner(gameObject);
 
-        return thisTransform;
+        return spawnable;
     }
 
     /// <summary>
@@ -294,14 +294,14 @@ public class Spawner : MonoBehaviour
                 }
             }
 
-            var newSpawnable = PoolBoss.Spawn(m_SpawnablePrefabs[whichSpawnable].gameObject.transform, newPosition, m_SpawnablePrefabs[whichSpawnable].gameObject.transform.localRotation, assignToParentTransform);
+            var newTransform = PoolBoss.Spawn(m_SpawnablePrefabs[whichSpawnable].gameObject.transform, newPosition, m_SpawnablePrefabs[whichSpawnable].gameObject.transform.localRotation, assignToParentTransform);
 
-            if (null == newSpawnable)
+            if (null == newTransform)
             {
                 return null;
             }
 
-            var newObj = newSpawnable.gameObject;
+            var newObj = newTransform.gameObject;
 
             Messenger<int>.Broadcast(newObj, MsgKeys.SetSortOrder, ref sortOrder);
 
@@ -314,10 +314,10 @@ public class Spawner : MonoBehaviour
                 // 1).
                 if (!Messenger<Vector3>.Broadcast(newObj, MsgKeys.MultiplyScale, ref scaleFactor))
                 {
-                    scaleFactor.x *= newSpawnable.localScale.x;
-                    scaleFactor.y *= newSpawnable.localScale.y;
-                    scaleFactor.z *= newSpawnable.localScale.z;
-                    newSpawnable.localScale = scaleFactor;
+                    scaleFactor.x *= newTransform.localScale.x;
+                    scaleFactor.y *= newTransform.localScale.y;
+                    scaleFactor.z *= newTransform.localScale.z;
+                    newTransform.localScale = scaleFactor;
                 }
             }
 
