@@ -86,7 +86,7 @@ public class Spawnable: MonoBehaviour {
 		}
 		
 		// Not clamped: 3 starting points after 4 damage gives -0.33.
-		return (float)hitPoints / (float)startingHitPoints;
+		return (float)hitPoints / startingHitPoints;
 	}
 	
 	public void OnSpawned() {

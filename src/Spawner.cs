@@ -257,10 +257,9 @@ public class Spawner : MonoBehaviour
 
         if (null != m_SpawnablePrefabs && m_SpawnablePrefabs.Length > 0)
         {
-            var whichSpawnable = 0;
             // Integer Random.Range excludes the upper bound, so every prefab index is equally
             // likely.
-            whichSpawnable = Random.Range(0, m_SpawnablePrefabs.Length);
+            var whichSpawnable = Random.Range(0, m_SpawnablePrefabs.Length);
             var newPosition = position;
 
             if (null == m_SpawnablePrefabs[whichSpawnable])
@@ -329,9 +328,7 @@ public class Spawner : MonoBehaviour
 
             // The spawned and alive counters rise only here, after the pool has returned an
             // object.
-            var newThing = OnSpawnableSpawned(newObj);
-
-            return newThing;
+            return OnSpawnableSpawned(newObj);
         }
 
         return null;

@@ -44,7 +44,7 @@ public class Stopwatch : MonoBehaviour {
 
 	    if (!string.IsNullOrEmpty(messageToBroadcast)) {
 	        bool thresholdCrossed = wasUnderThreshhold
-	            ? m_Elapsed == milestoneToTriggerMethodAt || m_Elapsed > milestoneToTriggerMethodAt
+	            ? m_Elapsed >= milestoneToTriggerMethodAt
 	            : m_Elapsed <= milestoneToTriggerMethodAt;
 
 	        if (thresholdCrossed) {
