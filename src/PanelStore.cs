@@ -43,7 +43,7 @@ public class PanelStore : MonoBehaviour
 	{
         // Looked up before the first preview is built, because RefreshValues applies this layer to
         // the preview hierarchy.
-        layerUI = LayerMask.NameToLayer( "UI" );
+        layerUI = LayerMask.NameToLayer( Constants.LayerNameUI );
         
         SetCharacterPreview( DataManager.instance.getSelectedCharacter() );
 	}

@@ -192,7 +192,7 @@ public class Spawner : MonoBehaviour
 
             // After 34 candidates the loop ends, and false is returned when the last one was
             // rejected too.
-            if (iterationCount > 32)
+            if (iterationCount > Constants.SafetyLoopCount)
             {
                 // edge case from issue 245
                 if (DebugManager.instance.debugMode)
