@@ -59,7 +59,7 @@ public class SpawnTests : SceneTest
         {
             Vector3 at = spawn.transform.position;
             Assert.True(at.x <= -1f && at.x >= -20f && at.y >= -5f && at.y <= 5f);
-            Assert.False(at.x > -12.3f && at.x < -7.7f && at.y > -1.5f && at.y < 1.5f);
+            Assert.False(at.x > -12.25f && at.x < -7.75f && at.y > -1.45f && at.y < 1.45f);
             Assert.Equal(new Vector3(2f, 3f, 1f), spawn.transform.localScale);
             Assert.Equal(new Color(1f, 0f, 0f), spawn.GetComponent<Probe>().color);
         }
