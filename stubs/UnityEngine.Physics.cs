@@ -45,7 +45,8 @@ namespace UnityEngine
             {
                 foreach (Collider collider in go.components.OfType<Collider>())
                 {
-                    Vector3 min = collider.bounds.min, max = collider.bounds.max;
+                    Bounds bounds = collider.bounds;
+                    Vector3 min = bounds.min, max = bounds.max;
                     var closest = new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
                     if (Vector3.Dot(closest - position, closest - position) <= radius * radius)
                     {
